@@ -316,7 +316,7 @@ public class BlockGO : MonoBehaviour
                 result = (dir == Direction.RIGHT || dir == Direction.LEFT);
                 break;
             case PathType.BEND:
-                result = (dir == Direction.TOP || dir == Direction.DOWN);
+                result = (dir == Direction.LEFT || dir == Direction.DOWN);
                 break;
             case PathType.HALF:
                 result = (dir == Direction.LEFT);

@@ -50,9 +50,9 @@ public class PackageData {
 			}
 
 			bool packUnlocked = false;
-			// Among fresh packs only CLASSIC pack 1 starts unlocked; every other pack must be
+			// Among fresh packs only STAR and CLASSIC pack 1 start unlocked; every other pack must be
 			// unlocked through PackageManager.
-			if (packType == PackType.CLASSIC || packType == PackType.CLASSIC) {
+			if (packType == PackType.CLASSIC || packType == PackType.STAR) {
 				if(pack == 1)
 					packUnlocked = true;
 			}

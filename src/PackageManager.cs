@@ -99,17 +99,18 @@ public class PackageManager : MonoBehaviour {
 			save = true;
 		}
 
-		// Lower is better for best, yet the default best is 0, so a stored 0 is never replaced by
-		// a positive score.
-		if (_best < best) {
+		// Lower is better for best; a stored 0 means no record yet, so the first completion
+		// records its moves.
+		if (best == 0 || _best < best) {
 			userData.packTypes [(int)packType].packages [packId - 1].levels [level - 1].best = _best;
 			save = true;
 		}
 
 		if (save) {
 			// Only the gain is added to the total, e.g. a level going from 1 to 3 stars adds 2,
-			// not 3.
-			userData.star += (_star - star);
+			// not 3; a replay with fewer stars adds nothing.
+			if (_star > star)
+				userData.star += (_star - star);
 			PlayerPrefs.SetInt (KeyString.KEY_STAR, userData.star);
 			userData.packTypes [(int)packType].packages [packId - 1].Save (packType, packId);
 		}
@@ -279,9 +280,8 @@ public class PackageManager : MonoBehaviour {
 
 	public void SetSpecialEarned(PackType packType, int packId, int level)
 	{
-		// Unlike the other setters this does not save, so the flag is lost on restart unless
-		// another save of the same pack follows.
 		userData.packTypes [(int)packType].packages [packId - 1].levels [level - 1].earned = true;
+		userData.packTypes [(int)packType].packages [packId - 1].Save (packType, packId);
 	}
 
 	/// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One saved challenge mode; best stays 0 until a lower move count is saved.
+/// One saved challenge mode; best stays 0 (no record) until the mode is first completed.
 /// </summary>
 [System.Serializable]
 public class DailyChallengeLevel {
@@ -119,9 +119,8 @@ public class PanelDailyChallenge : MonoBehaviour {
                     data.levels[0].star = _star;
                     PackageManager.Instance.AddStar(added);
                 }
-                // Keeps the smaller move count; with a stored 0 it never updates, since no move
-                // count is below 0.
-                if (data.levels[0].best > _best) {
+                // Keeps the smaller move count; a stored 0 means no record yet.
+                if (data.levels[0].best == 0 || data.levels[0].best > _best) {
                     data.levels[0].best = _best;
                 }
                 data.levels[0].earned = true;
@@ -133,7 +132,7 @@ public class PanelDailyChallenge : MonoBehaviour {
                     data.levels[1].star = _star;
                     PackageManager.Instance.AddStar(added);
                 }
-                if (data.levels[1].best > _best) {
+                if (data.levels[1].best == 0 || data.levels[1].best > _best) {
                     data.levels[1].best = _best;
                 }
                 data.levels[1].earned = true;
@@ -145,7 +144,7 @@ public class PanelDailyChallenge : MonoBehaviour {
                     data.levels[2].star = _star;
                     PackageManager.Instance.AddStar(added);
                 }
-                if (data.levels[2].best > _best) {
+                if (data.levels[2].best == 0 || data.levels[2].best > _best) {
                     data.levels[2].best = _best;
                 }
                 data.levels[2].earned = true;

@@ -19,7 +19,7 @@ public class PanelSetting : MonoBehaviour
     public GameObject buttonSolutionOn;
     public GameObject buttonSolutionOff;
 
-    public NativeBannerAdTest nativeBannerAd;
+    public NativeBannerAdShop nativeBannerAd;
 
     void OnEnable()
     {

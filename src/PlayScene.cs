@@ -98,9 +98,8 @@ public class PlayScene : UICanvas
             if (today != dailyDay)
             {
                 panelDailyGift.Setup(dailyCount + 1);
-                // The event name uses dailyCount - 1 while the gift shown is dailyCount + 1, e.g.
-                // the first gift logs day_-1.
-                FirebaseAnalytics.LogEvent("get_daily_gift_day_" + (dailyCount - 1).ToString());
+                // The event name carries the day of the gift shown, e.g. the first gift logs day_1.
+                FirebaseAnalytics.LogEvent("get_daily_gift_day_" + (dailyCount + 1).ToString());
                 UIManager.Instance.ShowPopup(PopupName.PopupDailyGift);
                 // The day and count are saved right after the popup is shown, so closing the app
                 // does not re-offer that gift.

@@ -1,0 +1,144 @@
+// The start: builds the scene, runs the frame loop and plays the game from commands on standard input.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    const string Help = "commands: click NAME, drag X Y left|right|up|down, tap X Y, back, wait SECONDS, show";
+    // Cell symbols indexed by OrientationType.
+    const string Shapes = ".|-Lr7J^>v<#/\\+";
+
+    public static int Main(string[] args)
+    {
+        string folder = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".slidepuzzle");
+        Scene.Build(folder);
+        bool quit = false;
+        Application.quitting += () => quit = true;
+        Engine.Run(1f);
+        string line;
+        while (!quit && (line = Console.ReadLine()) != null)
+        {
+            var a = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length == 0) continue;
+            if (Console.IsInputRedirected) Console.WriteLine("> " + line);
+            try { Run(a); }
+            catch (ArgumentException e) { Console.WriteLine(e.Message); }
+            catch (FormatException e) { Console.WriteLine(e.Message + " " + Help); }
+            catch (Exception e) { Console.WriteLine(e); }
+        }
+        return 0;
+    }
+
+    static void Run(string[] a)
+    {
+        switch (a[0])
+        {
+            case "click" when a.Length == 2: Scene.Click(a[1]); break;
+            case "drag" when a.Length == 4: Press(int.Parse(a[1]), int.Parse(a[2]), a[3]); break;
+            case "tap" when a.Length == 3: Press(int.Parse(a[1]), int.Parse(a[2]), null); break;
+            case "back" when a.Length == 1: Input.PressKey(KeyCode.Escape); break;
+            case "wait" when a.Length == 2: Engine.Run(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+            case "show" when a.Length == 1: Show(); return;
+            default: Console.WriteLine("unknown command: " + string.Join(" ", a) + " (" + Help + ")"); return;
+        }
+        Engine.Run(0.3f);
+    }
+
+    /// <summary>Presses on cell (x, y), moves the pointer one cell that way over a few frames (or stays), releases.</summary>
+    static void Press(int x, int y, string dir)
+    {
+        var gm = GameManager.Instance;
+        if (gm.board == null || x < 0 || y < 0 || x >= gm.board.GetLength(0) || y >= gm.board.GetLength(1))
+            throw new ArgumentException("no board cell " + x + "," + y);
+        var move = dir switch
+        {
+            null => Vector3.zero,
+            "left" => new Vector3(-1, 0, 0),
+            "right" => new Vector3(1, 0, 0),
+            "up" => new Vector3(0, 1, 0),
+            "down" => new Vector3(0, -1, 0),
+            _ => throw new ArgumentException("direction is left, right, up or down"),
+        };
+        var from = gm.board[x, y].pos;
+        Vector3 start = Camera.main.WorldToScreenPoint(from), end = Camera.main.WorldToScreenPoint(from + move * gm.tileSize);
+        Input.mousePosition = start;
+        Input.mouseHeld = true;
+        Engine.Step();
+        for (int i = 1; i <= 5; i++)
+        {
+            Input.mousePosition = Vector3.Lerp(start, end, i / 5f);
+            Engine.Step();
+        }
+        Input.mouseHeld = false;
+        Engine.Step();
+    }
+
+    static void Show()
+    {
+        foreach (var popup in PlayScene.Instance.popups.Where(p => p.activeInHierarchy))
+        {
+            Console.WriteLine(popup.name);
+            foreach (var go in Scene.Visible(popup.transform))
+            {
+                var text = go.GetComponent<Text>();
+                // A level item's texts are left out: its button is listed as level:N.
+                if (text && text.text != "" && !go.transform.parent.GetComponent<SelectLevelItem>())
+                    Console.WriteLine("  " + go.name + ": " + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / "));
+            }
+            var buttons = Scene.Buttons().Where(b => Under(b.button.transform, popup.transform))
+                .Select(b => b.name + (b.button.interactable ? "" : "(disabled)"));
+            Console.WriteLine("  buttons: " + string.Join(" ", buttons));
+        }
+        var gm = GameManager.Instance;
+        if (!UIManager.Instance.IsShowing(PopupName.PopupIngame) || gm.board == null)
+            return;
+        Console.WriteLine($"board: {gm.packType} pack {gm.pack} level {gm.level}{(gm.isChallenge ? " (daily challenge)" : "")}, moves {gm.moves}");
+        Console.WriteLine("legend: . empty  # solid  | - straight  L r 7 J bends  ^ > v < dead ends  / \\ double bends  + cross  H home  D goal  R turns when tapped  * star");
+        int w = gm.board.GetLength(0), h = gm.board.GetLength(1);
+        Console.WriteLine("   " + string.Concat(Enumerable.Range(0, w).Select(x => x % 10)));
+        var marked = "";
+        for (int y = 0; y < h; y++)
+        {
+            var row = "";
+            for (int x = 0; x < w; x++)
+            {
+                var tile = gm.board[x, y];
+                char shape = Shapes[tile.block.pipeOrientation];
+                char mark = tile.block.isHome ? 'H' : tile.block.isDestination ? 'D' : tile.block.canRotate ? 'R'
+                    : tile.blockGO && tile.blockGO.star.activeSelf ? '*' : shape;
+                row += mark;
+                if (mark != shape) marked += $" {mark}({x},{y})='{shape}'";
+            }
+            Console.WriteLine($"{y,2} {row}");
+        }
+        if (marked != "") Console.WriteLine("marked cells' shapes:" + marked);
+        var (bx, by) = Cell(gm.ball.transform.position);
+        Console.WriteLine($"ball: cell {bx},{by}, animation {gm.ball.anim.AnimationState.current}");
+        if (!gm.tutorial.m_CurrentBorder.activeSelf)
+            return;
+        // The hand points at the one move the tutorial or hint accepts: find where it starts.
+        var (ex, ey) = Cell(gm.tutorial.m_CurrentBorder.transform.position);
+        foreach (var (sx, sy, dir) in new[] { (ex, ey, ""), (ex + 1, ey, " left"), (ex - 1, ey, " right"), (ex, ey + 1, " up"), (ex, ey - 1, " down") })
+            if (gm.tutorial.IsCorrect(sx, sy, ex, ey))
+                Console.WriteLine($"hand shows: {(dir == "" ? "tap" : "drag")} {sx} {sy}{dir}");
+    }
+
+    static (int, int) Cell(Vector3 p)
+    {
+        var gm = GameManager.Instance;
+        var origin = gm.board[0, 0].pos;
+        return ((int)Math.Round((p.x - origin.x) / gm.tileSize), (int)Math.Round((origin.y - p.y) / gm.tileSize));
+    }
+
+    static bool Under(Transform t, Transform ancestor)
+    {
+        for (; t; t = t.parent)
+            if (t == ancestor) return true;
+        return false;
+    }
+}

@@ -193,7 +193,8 @@ public class PanelDailyChallenge : MonoBehaviour {
             GameManager.Instance.isChallenge = true;
             GameManager.Instance.PlayLevel(0.6f);
             UIManager.Instance.HidePopup(PopupName.PopupDailyChallenge);
-            StartCoroutine(coHidePopups());
+            // This popup is hidden now, so the scene runs the rest.
+            PlayScene.Instance.StartCoroutine(coHidePopups());
         }
     }
 

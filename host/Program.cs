@@ -39,43 +39,14 @@ public static class Program
         switch (a[0])
         {
             case "click" when a.Length == 2: Scene.Click(a[1]); break;
-            case "drag" when a.Length == 4: Press(int.Parse(a[1]), int.Parse(a[2]), a[3]); break;
-            case "tap" when a.Length == 3: Press(int.Parse(a[1]), int.Parse(a[2]), null); break;
+            case "drag" when a.Length == 4: Scene.Press(int.Parse(a[1]), int.Parse(a[2]), a[3]); break;
+            case "tap" when a.Length == 3: Scene.Press(int.Parse(a[1]), int.Parse(a[2]), null); break;
             case "back" when a.Length == 1: Input.PressKey(KeyCode.Escape); break;
             case "wait" when a.Length == 2: Engine.Run(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
             case "show" when a.Length == 1: Show(); return;
             default: Console.WriteLine("unknown command: " + string.Join(" ", a) + " (" + Help + ")"); return;
         }
         Engine.Run(0.3f);
-    }
-
-    /// <summary>Presses on cell (x, y), moves the pointer one cell that way over a few frames (or stays), releases.</summary>
-    static void Press(int x, int y, string dir)
-    {
-        var gm = GameManager.Instance;
-        if (gm.board == null || x < 0 || y < 0 || x >= gm.board.GetLength(0) || y >= gm.board.GetLength(1))
-            throw new ArgumentException("no board cell " + x + "," + y);
-        var move = dir switch
-        {
-            null => Vector3.zero,
-            "left" => new Vector3(-1, 0, 0),
-            "right" => new Vector3(1, 0, 0),
-            "up" => new Vector3(0, 1, 0),
-            "down" => new Vector3(0, -1, 0),
-            _ => throw new ArgumentException("direction is left, right, up or down"),
-        };
-        var from = gm.board[x, y].pos;
-        Vector3 start = Camera.main.WorldToScreenPoint(from), end = Camera.main.WorldToScreenPoint(from + move * gm.tileSize);
-        Input.mousePosition = start;
-        Input.mouseHeld = true;
-        Engine.Step();
-        for (int i = 1; i <= 5; i++)
-        {
-            Input.mousePosition = Vector3.Lerp(start, end, i / 5f);
-            Engine.Step();
-        }
-        Input.mouseHeld = false;
-        Engine.Step();
     }
 
     static void Show()
@@ -90,6 +61,10 @@ public static class Program
                 if (text && text.text != "" && !go.transform.parent.GetComponent<SelectLevelItem>())
                     Console.WriteLine("  " + go.name + ": " + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / "));
             }
+            var levels = Scene.Visible(popup.transform).Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
+                .Select(i => i.textLevel.text + new string('*', i.stars.Count(s => s.activeSelf)) + (i.hint.activeSelf ? "h" : "") + (i.sprite.sprite.name.Contains("locked") ? "x" : ""));
+            if (levels.Any())
+                Console.WriteLine("  levels (* star, h hint pickup, x locked): " + string.Join(" ", levels));
             var buttons = Scene.Buttons().Where(b => Under(b.button.transform, popup.transform))
                 .Select(b => b.name + (b.button.interactable ? "" : "(disabled)"));
             Console.WriteLine("  buttons: " + string.Join(" ", buttons));

@@ -255,6 +255,7 @@ public static class Scene
         block.rotate = Go("rotate", bt);
         block.hint = Add<Collider2D>("Hint", bt).gameObject;
         block.star.GetComponent<Collider2D>().radius = block.hint.GetComponent<Collider2D>().radius = 0.2f;
+        block.hint.SetActive(false);
         (block.spriteRockLeg, block.spriteMetalLeg, block.spriteRockConcave, block.spriteMetalConcave) = (Spr("rock leg"), Spr("metal leg"), Spr("rock concave"), Spr("metal concave"));
         Resources.Register("Block", block.gameObject);
         Resources.Register("StarCollect", Add<StarCollect>("StarCollect", prefabs.transform).gameObject);
@@ -277,6 +278,35 @@ public static class Scene
             string label = item ? item.textLevel.text : (all.Take(i).Count(o => o.name == b.name) + 1).ToString();
             return (b.name + ":" + label, b);
         }).ToList();
+    }
+
+    /// <summary>Presses on cell (x, y), moves the pointer one cell that way over a few frames (or stays), releases.</summary>
+    public static void Press(int x, int y, string dir)
+    {
+        var gm = GameManager.Instance;
+        if (gm.board == null || x < 0 || y < 0 || x >= gm.board.GetLength(0) || y >= gm.board.GetLength(1))
+            throw new ArgumentException("no board cell " + x + "," + y);
+        var move = dir switch
+        {
+            null => Vector3.zero,
+            "left" => new Vector3(-1, 0, 0),
+            "right" => new Vector3(1, 0, 0),
+            "up" => new Vector3(0, 1, 0),
+            "down" => new Vector3(0, -1, 0),
+            _ => throw new ArgumentException("direction is left, right, up or down"),
+        };
+        var from = gm.board[x, y].pos;
+        Vector3 start = Camera.main.WorldToScreenPoint(from), end = Camera.main.WorldToScreenPoint(from + move * gm.tileSize);
+        Input.mousePosition = start;
+        Input.mouseHeld = true;
+        Engine.Step();
+        for (int i = 1; i <= 5; i++)
+        {
+            Input.mousePosition = Vector3.Lerp(start, end, i / 5f);
+            Engine.Step();
+        }
+        Input.mouseHeld = false;
+        Engine.Step();
     }
 
     public static void Click(string name)

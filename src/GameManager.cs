@@ -105,6 +105,8 @@ public class GameManager : MonoBehaviour
                 tile.blockGO = obj.GetComponent<BlockGO>();
                 tile.blockGO.x = x;
                 tile.blockGO.y = y;
+                // A reused tile may still hold the hint pickup of an earlier level's destination.
+                tile.blockGO.hint.SetActive(false);
                 tile.blockGO.Setup(tile.block);
                 tiles.Add(tile.blockGO);
             }

@@ -156,7 +156,7 @@ public static class Scene
         // Daily gift, how to play, daily challenge
         var dgt = Popup(PopupName.PopupDailyGift);
         var dg = ps.panelDailyGift = dgt.gameObject.AddComponent<PanelDailyGift>();
-        dg.days = Enumerable.Range(1, 7).Select(i => Add<CanvasGroup>("day" + i, dgt)).ToList();
+        dg.days = Enumerable.Range(1, 7).Select(i => { var d = Add<CanvasGroup>("day" + i, dgt); d.transform.localPosition = new Vector3(i * 140, 0, 0); return d; }).ToList();
         dg.tick = Go("tick", dgt);
         dg.buttonShop = shopButton.gameObject;
         Btn("get", dgt, dg.OnGet);

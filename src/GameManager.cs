@@ -457,7 +457,8 @@ public class GameManager : MonoBehaviour
 
     public void EffectGetHint(GameObject target, int count)
     {
-        StartCoroutine(coEffectGetHint(target, count));
+        // Run by the scene, so that starting a level does not stop the hints on their way.
+        PlayScene.Instance.StartCoroutine(coEffectGetHint(target, count));
     }
 
     IEnumerator coEffectGetHint(GameObject target, int count)

@@ -37,8 +37,8 @@ public class GameTests
     {
         Play.Start(Play.Quiet);
         Play.Level(PackType.CLASSIC, 1);
-        Play.Solve();
-        Assert.True(Play.Until(() => Play.Showing(PopupName.PopupResult)));
+        var log = JobTests.Log(() => { Play.Solve(); Assert.True(Play.Until(() => Play.Showing(PopupName.PopupResult))); });
+        Assert.Contains("[Vibrate]", log);
         Assert.Equal("FR_Win", Play.Gm.ball.anim.AnimationState.current);
         Assert.Equal((3, 2), (Play.Pm.GetStar(PackType.CLASSIC, 1, 1), Play.Pm.GetBest(PackType.CLASSIC, 1, 1)));
         Assert.True(Play.Pm.IsLevelUnlocked(PackType.CLASSIC, 1, 2));

@@ -211,9 +211,10 @@ public class Collider2D : Behaviour { public float radius = 0.25f; }
 
 public class Animator : Behaviour { public void SetTrigger(string name) { } }
 
-public class AudioSource : Behaviour { public void PlayOneShot(AudioClip clip, float volumeScale) { } }
+// No audio device: a sound played is written to the log.
+public class AudioSource : Behaviour { public void PlayOneShot(AudioClip clip, float volumeScale) => Debug.Log("[Sound] " + clip.name); }
 
-public static class Handheld { public static void Vibrate() { } }
+public static class Handheld { public static void Vibrate() => Debug.Log("[Vibrate]"); }
 
 public class CanvasGroup : Behaviour { public float alpha = 1f; }
 

@@ -16,10 +16,7 @@ public class Object
 
     internal Object ShallowCopy() => (Object)MemberwiseClone();
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, false, default, default);
-    public static Object Instantiate(Object original) => Engine.Clone(original, false, default, default);
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        => (T)Engine.Clone(original, true, position, rotation);
+    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
     // Immediate: OnDisable, OnDestroy, then detached.
     public static void Destroy(Object obj) => Engine.Destroy(obj);
@@ -132,20 +129,8 @@ public class Component : Object
 
 public class Behaviour : Component
 {
-    bool m_enabled = true;
     // Awake done, Start done, OnEnable called last (not OnDisable).
     internal bool awoken, started, isOn;
-
-    public bool enabled
-    {
-        get => m_enabled;
-        set
-        {
-            if (m_enabled == value) return;
-            m_enabled = value;
-            if (gameObject != null) Engine.Refresh(this);
-        }
-    }
 }
 
 public class MonoBehaviour : Behaviour
@@ -185,7 +170,7 @@ public class Transform : Component
         set => localPosition = m_parent == null ? value : value - m_parent.position;
     }
 
-    public Transform parent { get => m_parent; set => SetParent(value); }
+    public Transform parent { get => m_parent; }
 
     // Keeps localPosition; OnEnable/OnDisable follow a change of activeInHierarchy.
     public void SetParent(Transform parent)

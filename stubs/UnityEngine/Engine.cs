@@ -33,7 +33,6 @@ public static class Engine
         frame++;
         now += FrameTime;
         Time.deltaTime = FrameTime;
-        Time.time = (float)now;
         Input.BeginFrame();
         var queued = later;
         later = new();
@@ -104,7 +103,6 @@ public static class Engine
         Input.Clear();
         PlayerPrefs.Unload();
         now = frame = 0;
-        Time.time = 0;
         Resetting?.Invoke();
     }
 
@@ -149,7 +147,7 @@ public static class Engine
             b.awoken = true;
             Call(b, "Awake");
         }
-        bool on = !b.destroyed && b.enabled && go.activeInHierarchy;
+        bool on = !b.destroyed && go.activeInHierarchy;
         if (on != b.isOn)
         {
             b.isOn = on;
@@ -285,7 +283,7 @@ public static class Engine
     // Copies the hierarchy and its components (every instance field; [NonSerialized] ones left as constructed);
     // references into the tree, also in List/array fields and UnityEvent listeners, point at the copies.
     // The copy is at root, and lifecycle runs on it like on any new object.
-    internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+    internal static Object Clone(Object original)
     {
         var wanted = original as Component;
         var root = wanted != null ? wanted.gameObject : original as GameObject;
@@ -323,11 +321,6 @@ public static class Engine
         }
         var top = (GameObject)map[root];
         top.transform.m_parent = null;
-        if (place)
-        {
-            top.transform.localPosition = position;
-            top.transform.localRotation = rotation;
-        }
         Propagate(top);
         return wanted != null ? (Object)map[wanted] : top;
     }

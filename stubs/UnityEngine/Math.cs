@@ -37,7 +37,6 @@ public struct Vector3
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
     {
@@ -50,8 +49,6 @@ public struct Vector3
         float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z;
         return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
     }
-
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 }
 
 // A rotation kept as the euler angles it was made from; eulerAngles gives them back in 0..360.
@@ -62,7 +59,6 @@ public struct Quaternion
     public static Quaternion identity => new Quaternion();
 
     public static Quaternion Euler(Vector3 euler) => new Quaternion { euler = euler };
-    public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
     public Vector3 eulerAngles => new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z));
 

@@ -11,12 +11,11 @@ namespace UnityEngine;
 public static class Time
 {
     public static float deltaTime { get; internal set; } = 1f / 30f;
-    public static float time { get; internal set; }
 }
 
 public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer }
 
-public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 public static class Application
 {
@@ -35,9 +34,9 @@ public static class Application
         set => persistent = value;
     }
 
-    public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-    public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-    public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+    public static string streamingAssetsPath { get; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+    public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
+    public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
     public static event Action quitting;
     public static void Quit() => quitting?.Invoke();
@@ -46,7 +45,7 @@ public static class Application
 // Kept in persistentDataPath/PlayerPrefs.json, written on every Set; read again when the path changes or after Engine.Reset.
 public static class PlayerPrefs
 {
-    sealed class Store { public Dictionary<string, int> ints = new(); public Dictionary<string, float> floats = new(); public Dictionary<string, string> strings = new(); }
+    sealed class Store { public Dictionary<string, int> ints = new(); public Dictionary<string, string> strings = new(); }
 
     static Store store;
     static string loadedFrom;
@@ -63,12 +62,9 @@ public static class PlayerPrefs
     }
 
     public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
-    public static float GetFloat(string key, float defaultValue = 0) => S.floats.TryGetValue(key, out var v) ? v : defaultValue;
     public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
     public static void SetInt(string key, int value) { S.ints[key] = value; Save(); }
-    public static void SetFloat(string key, float value) { S.floats[key] = value; Save(); }
     public static void SetString(string key, string value) { S.strings[key] = value; Save(); }
-    public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
 
     public static void Save()
     {
@@ -122,8 +118,7 @@ public static class Resources
     static readonly Dictionary<string, Object> assets = new();
 
     public static void Register(string name, Object asset) => assets[name] = asset;
-    public static T Load<T>(string path) where T : Object => Load(path) as T;
-    public static Object Load(string path) => assets.TryGetValue(path, out var o) ? o : null;
+    public static T Load<T>(string path) where T : Object => assets.TryGetValue(path, out var o) ? o as T : null;
     internal static void Clear() => assets.Clear();
 }
 
@@ -170,11 +165,11 @@ public class Camera : Behaviour
 
 public static class Screen
 {
-    public static int width { get; set; } = 1080;
-    public static int height { get; set; } = 1920;
+    public static int width { get; } = 1080;
+    public static int height { get; } = 1920;
 }
 
-public enum KeyCode { None = 0, Escape = 27 }
+public enum KeyCode { Escape = 27 }
 
 // Set by the host: mousePosition, mouseHeld (left button) and PressKey (the key is down during the next frame).
 public static class Input
@@ -187,7 +182,6 @@ public static class Input
 
     public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
     public static bool GetMouseButtonDown(int button) => button == 0 && mouseHeld && !wasHeld;
-    public static bool GetMouseButtonUp(int button) => button == 0 && !mouseHeld && wasHeld;
 
     public static void PressKey(KeyCode key) => pressed.Add(key);
     public static bool GetKeyDown(KeyCode key) => down.Contains(key);

@@ -43,7 +43,6 @@ namespace UnityEngine.Events
         internal readonly List<UnityAction> calls = new();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {

@@ -64,8 +64,8 @@ public static class Program
             var levels = Scene.Visible(popup.transform).Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
                 .Select(i => i.textLevel.text + new string('*', i.stars.Count(s => s.activeSelf)) + (i.hint.activeSelf ? "h" : "") + (i.sprite.sprite.name.Contains("locked") ? "x" : ""));
             if (levels.Any())
-                Console.WriteLine("  levels (* star, h hint pickup, x locked): " + string.Join(" ", levels));
-            var buttons = Scene.Buttons().Where(b => Under(b.button.transform, popup.transform))
+                Console.WriteLine("  levels (click level:N; * star, h hint pickup, x locked): " + string.Join(" ", levels));
+            var buttons = Scene.Buttons().Where(b => Under(b.button.transform, popup.transform) && !b.name.StartsWith("level:"))
                 .Select(b => b.name + (b.button.interactable ? "" : "(disabled)"));
             Console.WriteLine("  buttons: " + string.Join(" ", buttons));
         }

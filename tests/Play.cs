@@ -65,7 +65,7 @@ static class Play
         {
             if (steps-- == 0)
                 return;
-            Scene.Press(move.sx, move.sy, move.dir == "ROT" ? null : move.dir == "UP" ? "up" : move.dir.ToLower());
+            Scene.Press(move.sx, move.sy, move.dir == "ROT" ? null : move.dir.ToLower());
             Engine.Run(0.2f);
         }
     }

@@ -14,9 +14,7 @@ public class Object
     // False for null and for destroyed objects.
     public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
-    internal Object ShallowCopy() => (Object)MemberwiseClone();
-
-    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
+    public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone(original as GameObject);
 
     // Immediate: OnDisable, OnDestroy, then detached.
     public static void Destroy(Object obj) => Engine.Destroy(obj);

@@ -283,16 +283,8 @@ public static class Engine
     // Copies the hierarchy and its components (every instance field; [NonSerialized] ones left as constructed);
     // references into the tree, also in List/array fields and UnityEvent listeners, point at the copies.
     // The copy is at root, and lifecycle runs on it like on any new object.
-    internal static Object Clone(Object original)
+    internal static GameObject Clone(GameObject root)
     {
-        var wanted = original as Component;
-        var root = wanted != null ? wanted.gameObject : original as GameObject;
-        if (root == null)
-        {
-            var plain = original.ShallowCopy();
-            plain.destroyed = false;
-            return plain;
-        }
         var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
         var pairs = new List<(Component from, Component to)>();
         foreach (var g in Tree(root, new List<GameObject>()))
@@ -322,7 +314,7 @@ public static class Engine
         var top = (GameObject)map[root];
         top.transform.m_parent = null;
         Propagate(top);
-        return wanted != null ? (Object)map[wanted] : top;
+        return top;
     }
 
     static object Remap(object v, Dictionary<object, object> map)

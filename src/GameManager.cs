@@ -44,7 +44,6 @@ public class GameManager : MonoBehaviour
     BlockGO selected;
     Vector3 pressPos;
     BlockGO lastMoveObject;
-    List<BlockGO> tiles = new List<BlockGO>();
 
     private void Awake()
     {
@@ -78,9 +77,11 @@ public class GameManager : MonoBehaviour
     {
         BlockInfo info = BlockInfo.GetBlock(level, PackName());
 
-        for (int i = 0; i < tiles.Count; i++)
-            SimplePool.Despawn(tiles[i].gameObject);
-        tiles.Clear();
+        if (board != null)
+        {
+            foreach (Tile old in board)
+                SimplePool.Despawn(old.blockGO.gameObject);
+        }
 
         boardWidth = info.cellSize;
         boardHeight = info.cellSize;
@@ -108,7 +109,6 @@ public class GameManager : MonoBehaviour
                 // A reused tile may still hold the hint pickup of an earlier level's destination.
                 tile.blockGO.hint.SetActive(false);
                 tile.blockGO.Setup(tile.block);
-                tiles.Add(tile.blockGO);
             }
         }
 

@@ -59,7 +59,15 @@ public static class Program
                 var text = go.GetComponent<Text>();
                 // A level item's texts are left out: its button is listed as level:N.
                 if (text && text.text != "" && !go.transform.parent.GetComponent<SelectLevelItem>())
-                    Console.WriteLine("  " + go.name + ": " + Regex.Replace(text.text, "<[^>]*>", "").Replace("\n", " / "));
+                    Console.WriteLine("  " + go.name + ": " + Plain(text.text));
+                // The main menu's mode bars by their fill, the challenge badge by its sprite, the gift's tick by its day.
+                var image = go.GetComponent<Image>();
+                if (image && go.name.StartsWith("progress "))
+                    Console.WriteLine("  " + go.name + ": " + (image.fillAmount * 100).ToString("0.0") + "%");
+                if (image && go.name == "badge")
+                    Console.WriteLine("  badge: " + image.sprite.name);
+                if (go == PlayScene.Instance.panelDailyGift.tick)
+                    Console.WriteLine("  tick: day " + (PlayScene.Instance.panelDailyGift.days.FindIndex(d => d.transform.localPosition.x == go.transform.localPosition.x) + 1));
             }
             var levels = Scene.Visible(popup.transform).Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
                 .Select(i => i.textLevel.text + new string('*', i.stars.Count(s => s.activeSelf)) + (i.hint.activeSelf ? "h" : "") + (i.sprite.sprite.name.Contains("locked") ? "x" : ""));
@@ -102,6 +110,9 @@ public static class Program
             if (gm.tutorial.IsCorrect(sx, sy, ex, ey))
                 Console.WriteLine($"hand shows: {(dir == "" ? "tap" : "drag")} {sx} {sy}{dir}");
     }
+
+    /// <summary>A text as the screen shows it: without its colour tags, lines joined by " / ".</summary>
+    public static string Plain(string text) => Regex.Replace(text, "<[^>]*>", "").Replace("\n", " / ");
 
     static (int, int) Cell(Vector3 p)
     {

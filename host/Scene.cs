@@ -233,6 +233,7 @@ public static class Scene
         var qa = ps.panelQuestArlert = Add<PanelQuestArlert>("questalert", canvas);
         qa.m_Anim = qa.gameObject.AddComponent<Animator>();
         qa.textMessage = Txt("message", qa.transform);
+        qa.m_Anim.TriggerSet += _ => Debug.Log("[Alert] " + Program.Plain(qa.textMessage.text));
 
         // Board: tiles are built under it by GameManager; the tutorial hand and the ball live there.
         var board = Go("Board", t).transform;

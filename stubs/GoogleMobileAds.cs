@@ -1,7 +1,9 @@
 // Stand-in for the Google Mobile Ads SDK and its Mediation Test Suite (not the real SDK): no ad is
 // fetched or drawn. Every load succeeds and its loaded event arrives on a later frame (Engine.Later);
-// showing an interstitial closes it, showing a rewarded video rewards and closes it (later frame),
-// after which the ad is no longer loaded. A destroyed ad raises no more events.
+// a loaded banner shows itself, as the SDK's does; showing an interstitial closes it, showing a rewarded
+// video rewards and closes it (later frame), after which the ad is no longer loaded. A destroyed ad
+// raises no more events. Each ad shown is written to the log as "[Ad] banner", "[Ad] interstitial" or
+// "[Ad] rewarded video".
 using System;
 using UnityEngine;
 
@@ -43,7 +45,12 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            Engine.Later(() => { if (!destroyed) OnAdLoaded?.Invoke(this, EventArgs.Empty); });
+            Engine.Later(() =>
+            {
+                if (destroyed) return;
+                Debug.Log("[Ad] banner");
+                OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public float GetHeightInPixels() { return 168; }
@@ -78,6 +85,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded || destroyed) return;
             loaded = false;
+            Debug.Log("[Ad] interstitial");
             Engine.Later(() => { if (!destroyed) OnAdClosed?.Invoke(this, EventArgs.Empty); });
         }
 
@@ -121,6 +129,7 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
+            Debug.Log("[Ad] rewarded video");
             Engine.Later(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);

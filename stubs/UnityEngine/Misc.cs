@@ -203,7 +203,20 @@ public class SpriteRenderer : Behaviour { public Sprite sprite; }
 // A circle: two overlap when the distance of their world x,y is below the sum of the radii.
 public class Collider2D : Behaviour { public float radius = 0.25f; }
 
-public class Animator : Behaviour { public void SetTrigger(string name) { } }
+// Nothing is drawn: a trigger set is handed to whoever listens (the host writes the alert it plays).
+// As in the engine, a trigger set again in the same frame plays once.
+public class Animator : Behaviour
+{
+    (int, string) last;
+    public event Action<string> TriggerSet;
+
+    public void SetTrigger(string name)
+    {
+        if (last == (Engine.frame, name)) return;
+        last = (Engine.frame, name);
+        TriggerSet?.Invoke(name);
+    }
+}
 
 // No audio device: a sound played is written to the log.
 public class AudioSource : Behaviour { public void PlayOneShot(AudioClip clip, float volumeScale) => Debug.Log("[Sound] " + clip.name); }

@@ -51,6 +51,7 @@ public static class Program
 
     static void Show()
     {
+        var gift = PlayScene.Instance.panelDailyGift;
         foreach (var popup in PlayScene.Instance.popups.Where(p => p.activeInHierarchy))
         {
             Console.WriteLine(popup.name);
@@ -66,8 +67,8 @@ public static class Program
                     Console.WriteLine("  " + go.name + ": " + (image.fillAmount * 100).ToString("0.0") + "%");
                 if (image && go.name == "badge")
                     Console.WriteLine("  badge: " + image.sprite.name);
-                if (go == PlayScene.Instance.panelDailyGift.tick)
-                    Console.WriteLine("  tick: day " + (PlayScene.Instance.panelDailyGift.days.FindIndex(d => d.transform.localPosition.x == go.transform.localPosition.x) + 1));
+                if (go == gift.tick)
+                    Console.WriteLine("  tick: day " + (gift.days.FindIndex(d => d.transform.localPosition.x == go.transform.localPosition.x) + 1));
             }
             var levels = Scene.Visible(popup.transform).Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
                 .Select(i => i.textLevel.text + new string('*', i.stars.Count(s => s.activeSelf)) + (i.hint.activeSelf ? "h" : "") + (i.sprite.sprite.name.Contains("locked") ? "x" : ""));

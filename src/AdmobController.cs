@@ -498,7 +498,7 @@ public class AdmobController: MonoBehaviour
 
     private void OnApplicationFocus(bool hasFocus)
     {
-        if (hasFocus && lostFocus && timeShowFocus < 0)
+        if (hasFocus && lostFocus && timeShow < 0)
         {
             DateTime timeNow = DateTime.Now;
             TimeSpan ts = timeNow - timeLostFocus;

@@ -11,11 +11,13 @@ public class BlockInfo
     public int cellSize = -1;
 
     /// <summary>
-    /// Loads the level layout from the bundled pack JSON. A missing file leaves blockData null.
+    /// Loads the level layout from the bundled pack JSON. A missing file gives null.
     /// </summary>
     public static BlockInfo GetBlock(int level, string pack)
     {
         TextAsset blockData = PackageManager.Instance.GetTextAsset("Assets/Packages/" + pack + "/level_" + level.ToString() + ".json");
+        if (blockData == null)
+            return null;
         return JsonReader.Deserialize<BlockInfo>(blockData.text);
     }
 

@@ -76,6 +76,8 @@ public class GameManager : MonoBehaviour
     void LoadLevel()
     {
         BlockInfo info = BlockInfo.GetBlock(level, PackName());
+        if (info == null)
+            return;
 
         if (board != null)
         {

@@ -68,6 +68,7 @@ public class NativeBannerAdShop : MonoBehaviour
             }
             nativeBannerAd = null;
         }
+        isLoaded = false;
 
         nativeBannerAd = new NativeBannerAd("YOUR_FACEBOOK_NATIVE_BANNER_PLACEMENT_ID");
         nativeBannerAd.RegisterGameObject(this.gameObject);

@@ -317,15 +317,15 @@ public class PackageManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each line is "name_displayName"; a line without an underscore, including a trailing empty
-	/// line, makes texts[1] throw.
+	/// Each line is "name_displayName"; trailing empty lines are dropped, and a line without an
+	/// underscore makes texts[1] throw.
 	/// </summary>
 	void LoadConfig(string name, List<Package> list)
 	{
 		TextAsset ta = GetTextAsset ("Assets/Packages/" + name);
 		string allText = ta.text;
 
-		string[] lines = allText.Split('\n');
+		string[] lines = allText.TrimEnd().Split('\n');
 
 		for (int i = 0; i < lines.Length; i++) {
 			string[] texts = lines [i].Split ('_');

@@ -85,13 +85,13 @@ public class PlayScene : UICanvas
     }
 
     /// <summary>
-    /// Up to 7 gifts, at most one per calendar day; only the day of the month is compared, so the
-    /// same day number in a later month counts as the same day.
+    /// Up to 7 gifts, at most one per calendar day; days are counted from DateTime.MinValue, so the
+    /// same day number in a later month is another day.
     /// </summary>
     public void CheckDailyGift()
     {
         int dailyDay = PlayerPrefs.GetInt(KeyString.KEY_DAILY_GIFT, 0);
-        int today = DateTime.Now.Day;
+        int today = (DateTime.Today - DateTime.MinValue).Days;
         int dailyCount = PlayerPrefs.GetInt(KeyString.KEY_DAILY_COUNT, 0);
         if (dailyCount < 7)
         {
@@ -115,7 +115,7 @@ public class PlayScene : UICanvas
     public void CheckDailyChallenge()
     {
         int dailyDay = PlayerPrefs.GetInt(KeyString.KEY_DAILY_CHALLENGE, 0);
-        int today = DateTime.Now.Day;
+        int today = (DateTime.Today - DateTime.MinValue).Days;
         int dailyCount = PlayerPrefs.GetInt(KeyString.KEY_DAILY_CHALLENGE_COUNT, 0);
         panelMainMenu.textDay.text = dailyCount.ToString();
         if (dailyCount < 10)

@@ -51,6 +51,7 @@ public class GameTests
         Assert.Equal(2, Play.Gm.level);
         Assert.Equal("-", Play.Ps.panelIngame.textBest.text);
         Assert.Equal(2, PlayerPrefs.GetInt(KeyString.KEY_QUICK_PLAY_LEVEL, 0));
+        Assert.Null(BlockInfo.GetBlock(61, Play.Pm.GetPackName(PackType.CLASSIC, 1)));
     }
 
     [Fact]

@@ -208,7 +208,7 @@ public class JobTests
     [Fact]
     public void SettingsToggleStayAfterARestartAndTakeEffect()
     {
-        var save = Play.Start((KeyString.KEY_FIRST_OPEN, 1), (KeyString.KEY_DAILY_GIFT, DateTime.Now.Day), (KeyString.KEY_HINT, 1));
+        var save = Play.Start((KeyString.KEY_FIRST_OPEN, 1), (KeyString.KEY_DAILY_GIFT, (DateTime.Today - DateTime.MinValue).Days), (KeyString.KEY_HINT, 1));
         Click("settings");
         Assert.Contains("[Sound] ButtonClick", Log(() => Click("sound")));
         Click("notification", "tutorial", "help", "solution", "closesettings");
@@ -268,6 +268,14 @@ public class JobTests
         Engine.Run(0.3f);
         Assert.True(Play.Ps.panelQuit.textQuit.activeSelf && !Play.Ps.panelQuit.nativeAdObj.activeSelf);
         Click("cancel");
+        // The engine tells the scripts when the app loses and regains focus.
+        var focus = typeof(AdmobController).GetMethod("OnApplicationFocus", BindingFlags.NonPublic | BindingFlags.Instance);
+        Engine.Run(10f);
+        focus.Invoke(AdmobController.Instance, new object[] { false });
+        System.Threading.Thread.Sleep(2100);
+        focus.Invoke(AdmobController.Instance, new object[] { true });
+        Assert.True(Play.Showing(PopupName.PopupWaiting));
+        Assert.True(Play.Until(() => !Play.Showing(PopupName.PopupWaiting), 4));
 
         foreach (var (level, shows) in new[] { (3, false), (4, true), (5, false) })
         {

@@ -16,7 +16,7 @@ static class Play
     public static readonly (string, int)[] Quiet =
     {
         (KeyString.KEY_FIRST_OPEN, 1), (KeyString.KEY_SETTING_HELP, 0), (KeyString.KEY_SETTING_TUTORIAL, 0),
-        (KeyString.KEY_DAILY_GIFT, DateTime.Now.Day),
+        (KeyString.KEY_DAILY_GIFT, (DateTime.Today - DateTime.MinValue).Days),
     };
 
     public static string NewSave() => Path.Combine(Path.GetTempPath(), "slide-test-" + Guid.NewGuid().ToString("N"));

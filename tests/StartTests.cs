@@ -22,5 +22,20 @@ public class StartTests
         Scene.Build(save);
         Engine.Run(1f);
         Assert.True(UIManager.Instance.IsShowing(PopupName.PopupMainMenu));
+
+        // Pack lists saved with a newline at the end.
+        string shipped = Application.streamingAssetsPath, packages = Path.Combine(save, "dataroot", "assets", "packages");
+        Directory.CreateDirectory(packages);
+        foreach (var list in Directory.GetFiles(Path.Combine(shipped, "dataroot", "assets", "packages"), "packagenames*"))
+            File.WriteAllText(Path.Combine(packages, Path.GetFileName(list)), File.ReadAllText(list) + "\n");
+        Application.streamingAssetsPath = save;
+        try
+        {
+            Scene.Build(save);
+            Engine.Run(1f);
+        }
+        finally { Application.streamingAssetsPath = shipped; }
+        Assert.Equal("Andromeda", PackageManager.Instance.GetPackDisplayName(PackType.CLASSIC, 1));
+        Assert.True(PackageManager.Instance.IsPackUnlocked(PackType.CLASSIC, 1));
     }
 }

@@ -34,7 +34,7 @@ public static class Application
         set => persistent = value;
     }
 
-    public static string streamingAssetsPath { get; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+    public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
     public static RuntimePlatform platform { get; } = RuntimePlatform.Android;
     public static NetworkReachability internetReachability { get; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 

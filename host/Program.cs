@@ -52,10 +52,12 @@ public static class Program
     static void Show()
     {
         var gift = PlayScene.Instance.panelDailyGift;
+        var allButtons = Scene.Buttons();
         foreach (var popup in PlayScene.Instance.popups.Where(p => p.activeInHierarchy))
         {
             Console.WriteLine(popup.name);
-            foreach (var go in Scene.Visible(popup.transform))
+            var visible = Scene.Visible(popup.transform).ToList();
+            foreach (var go in visible)
             {
                 var text = go.GetComponent<Text>();
                 // A level item's texts are left out: its button is listed as level:N.
@@ -70,11 +72,11 @@ public static class Program
                 if (go == gift.tick)
                     Console.WriteLine("  tick: day " + (gift.days.FindIndex(d => d.transform.localPosition.x == go.transform.localPosition.x) + 1));
             }
-            var levels = Scene.Visible(popup.transform).Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
+            var levels = visible.Select(g => g.GetComponent<SelectLevelItem>()).Where(i => i)
                 .Select(i => i.textLevel.text + new string('*', i.stars.Count(s => s.activeSelf)) + (i.hint.activeSelf ? "h" : "") + (i.sprite.sprite.name.Contains("locked") ? "x" : ""));
             if (levels.Any())
                 Console.WriteLine("  levels (click level:N; * star, h hint pickup, x locked): " + string.Join(" ", levels));
-            var buttons = Scene.Buttons().Where(b => Under(b.button.transform, popup.transform) && !b.name.StartsWith("level:"))
+            var buttons = allButtons.Where(b => Under(b.button.transform, popup.transform) && !b.name.StartsWith("level:"))
                 .Select(b => b.name + (b.button.interactable ? "" : "(disabled)"));
             Console.WriteLine("  buttons: " + string.Join(" ", buttons));
         }

@@ -493,8 +493,7 @@ public class GameManager : MonoBehaviour
         if (PackageManager.Instance.GetHint() > 0)
         {
             PackageManager.Instance.ConsumeHint();
-            StopAllCoroutines();
-            LoadLevel();
+            PlayLevel(0);
             tutorial.solveMoves = Solve.GetSolve(level, PackName()).level;
             tutorial.doingSolve = true;
             tutorial.ShowSolve();

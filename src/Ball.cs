@@ -65,8 +65,6 @@ public class Ball : MonoBehaviour
                 break;
         }
 
-        // v is never read below; the lerps work in local space instead.
-        var v = block.transform.position + vEnd;
         switch (dir)
         {
             case Direction.TOP:

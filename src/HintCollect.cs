@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class HintCollect : MonoBehaviour {
     public void Fly(GameObject target, bool addHint = true) {
-        var z = target.transform.position;
         StartCoroutine(FlyToTargetOneSide(target, true, addHint));
     }
 

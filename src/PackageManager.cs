@@ -54,7 +54,6 @@ public class PackageManager : MonoBehaviour {
 			DebugLog.Log ("Failed to load AssetBundle!");
 			return;
 		}
-		string[] objs = bundle.GetAllAssetNames ();
 
 		DebugLog.Log ("AssetBundle Loaded!");
 	}

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class StarCollect : MonoBehaviour {
     public void Fly(GameObject target) {
-        var z = target.transform.position;
         StartCoroutine(FlyToTargetOneSide(target, true));
     }
 

@@ -92,8 +92,6 @@ public class AssetBundle : Object
         return bundle;
     }
 
-    public string[] GetAllAssetNames() => new List<string>(files.Keys).ToArray();
-
     public T LoadAsset<T>(string name) where T : Object
     {
         if (name == null || !files.TryGetValue(name.ToLowerInvariant(), out var file)) return null;

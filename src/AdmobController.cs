@@ -500,11 +500,9 @@ public class AdmobController: MonoBehaviour
     {
         if (hasFocus && lostFocus && timeShow < 0)
         {
-            DateTime timeNow = DateTime.Now;
-            TimeSpan ts = timeNow - timeLostFocus;
-            double show = ts.TotalSeconds;
+            TimeSpan ts = DateTime.Now - timeLostFocus;
 
-            if (canShowAdsFocus && show > 2)
+            if (canShowAdsFocus && ts.TotalSeconds > 2)
             {
                 ForceShowInterstitial();
             }

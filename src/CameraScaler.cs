@@ -23,7 +23,7 @@ public class CameraScaler : MonoBehaviour {
     {
         yield return new WaitForEndOfFrame();
         
-        float newY = -200 + bannerHeight / (float)Screen.height * m_Canvas.GetComponent<RectTransform>().sizeDelta.y;
+        float newY = -200 + bannerHeight / Screen.height * m_Canvas.GetComponent<RectTransform>().sizeDelta.y;
 
         if (newY < -180)
         {
@@ -72,7 +72,7 @@ public class CameraScaler : MonoBehaviour {
         {
             if (aspectRatio >= 2.1f)
             {
-                scale = aspectRatio / (float)1.7777778f;
+                scale = aspectRatio / 1.7777778f;
 
                 thisCam.orthographicSize = orthographicSize * scale;
 
@@ -86,7 +86,7 @@ public class CameraScaler : MonoBehaviour {
             }
 			else
 			{
-                scale = aspectRatio / (float)1.7777778f;
+                scale = aspectRatio / 1.7777778f;
 
                 thisCam.orthographicSize = orthographicSize * scale;
 				

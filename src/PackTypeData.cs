@@ -20,8 +20,7 @@ public class PackTypeData {
 
 	static PackTypeData LoadFromJson(string text)
 	{
-		PackTypeData obj = (PackTypeData)JsonReader.Deserialize<PackTypeData>(text);
-		return obj;
+		return JsonReader.Deserialize<PackTypeData>(text);
 	}
 		
 	/// <summary>
@@ -36,12 +35,10 @@ public class PackTypeData {
 		PackageData[] packageDatas = new PackageData[packs];
 
 		for (int i = 0; i < packs; i++) {
-			PackageData packageData = PackageData.Load (packType, i+1);
-			packageDatas [i] = packageData;
+			packageDatas [i] = PackageData.Load (packType, i+1);
 		}
 
-		PackTypeData packTypeData = new PackTypeData (packType, packageDatas);
-		return packTypeData;
+		return new PackTypeData (packType, packageDatas);
 
 	}
 }

@@ -22,8 +22,7 @@ public class PackageData {
 	
 	static PackageData LoadFromJson(string text)
 	{
-		PackageData obj = (PackageData)JsonReader.Deserialize<PackageData>(text);
-		return obj;
+		return JsonReader.Deserialize<PackageData>(text);
 	}
 
 	/// <summary>
@@ -57,8 +56,7 @@ public class PackageData {
 					packUnlocked = true;
 			}
 
-			PackageData packageData = new PackageData (packUnlocked, false, levels);
-			return packageData;
+			return new PackageData (packUnlocked, false, levels);
 		}
 	}
 

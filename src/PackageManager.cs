@@ -62,9 +62,7 @@ public class PackageManager : MonoBehaviour {
 	{
 		// The bundle lists asset names in lower case, so the lookup path is lowered to match.
 		path = path.ToLower ();
-		TextAsset textAsset = bundle.LoadAsset<TextAsset>(path);
-
-		return textAsset;
+		return bundle.LoadAsset<TextAsset>(path);
 
 	}
 

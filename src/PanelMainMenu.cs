@@ -84,7 +84,6 @@ public class PanelMainMenu : MonoBehaviour {
 
         // Assumes 60 levels of 3 stars per pack: 2 packs give 360, and 90 stars gives 0.25.
         float totalStar = count * 60 * 3;
-        var progress = currentStar / totalStar;
-        return progress;
+        return currentStar / totalStar;
     }
 }

@@ -29,8 +29,7 @@ public class UserData {
 
 	static UserData LoadFromJson(string text)
 	{
-		UserData obj = (UserData)JsonReader.Deserialize<UserData>(text);
-		return obj;
+		return JsonReader.Deserialize<UserData>(text);
 	}
 		
 	//Load
@@ -44,8 +43,7 @@ public class UserData {
 		// Each pack type loads in turn, e.g. type 0 reads one file per pack of that type.
 		for (int i = 0; i < 4; i++) 
 		{
-			PackTypeData packTypeData = PackTypeData.Load((PackType)i); 
-			userData.packTypes [i] = packTypeData;
+			userData.packTypes [i] = PackTypeData.Load((PackType)i);
 		}
 
 		return userData;

@@ -53,23 +53,23 @@ public class PanelDailyChallenge : MonoBehaviour {
         }
 
         // comp is true only when all three modes are earned today.
-        var w = true;
+        var allEarned = true;
         for (int i = 0; i < data.levels.Count; i++) {
             // items must have at least as many entries as the saved levels.
             var item = items[i];
             item.Setup(!data.levels[i].unlocked, data.levels[i].star);
             if (!data.levels[i].earned) {
-                w = false;
+                allEarned = false;
             }
         }
 
-        if (w) {
+        if (allEarned) {
             textDesc.text = doneText;
         } else {
             textDesc.text = normalText;
         }
 
-        comp = w;
+        comp = allEarned;
     }
 
     private void LoadData() {

@@ -137,16 +137,16 @@ public class PanelSelectLevel : MonoBehaviour
         selectLevelItems.Clear();
 
 
-        int cols = 15;
+        int rows = 15;
         float rowStep = 250;
         float colStep = 250;
 
 
         // Content height is rows times row step, 15 * 250 = 3750, so the whole grid scrolls.
-        content.sizeDelta = new Vector2(content.sizeDelta.x, cols * rowStep);
+        content.sizeDelta = new Vector2(content.sizeDelta.x, rows * rowStep);
 
 
-        for (int i = 0; i < cols; i++)
+        for (int i = 0; i < rows; i++)
         {
             for (int j = 0; j < 4; j++)
             {

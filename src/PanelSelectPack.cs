@@ -32,15 +32,15 @@ public class PanelSelectPack : MonoBehaviour
 
 
         // One row per pack, each 260 high; pack ids start at 1.
-        int cols = PackageManager.Instance.GetPackCount(type);
+        int rows = PackageManager.Instance.GetPackCount(type);
         float rowStep = 260;
 
 
 
-        content.sizeDelta = new Vector2(content.sizeDelta.x, cols * rowStep);
+        content.sizeDelta = new Vector2(content.sizeDelta.x, rows * rowStep);
         content.transform.localPosition = Vector3.zero;
         
-        for (int i = 0; i < cols; i++)
+        for (int i = 0; i < rows; i++)
         {
             GameObject item = Instantiate(packItemPrefab);
 

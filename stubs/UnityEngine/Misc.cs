@@ -77,7 +77,7 @@ public static class PlayerPrefs
 // A folder read as a bundle: asset names are its file paths, relative, lower case, with '/'.
 public class AssetBundle : Object
 {
-    readonly SortedDictionary<string, string> files = new(StringComparer.Ordinal);
+    readonly Dictionary<string, string> files = new(StringComparer.Ordinal);
 
     public static AssetBundle LoadFromFile(string path)
     {
